@@ -18,6 +18,13 @@ public class GUIManager : MonoBehaviour {
 		// Runs before the showAds check so billing is set up before any purchase callback can
 		// arrive.
 		GameBillingManagerExample.init();		
+		// The defaults below recreate showAds, levelsUnlocked, currentLevel and screenToOpen after a wipe.
+		if (DeletePreferences) {
+			PlayerPrefs.DeleteAll();
+
+			Debug.Log("deleted");
+		}
+
 		if (!PlayerPrefs.HasKey ("showAds")) {
 			PlayerPrefs.SetInt("showAds", 1);		// 1=display ad, 0=don't display ad
 		}
@@ -26,13 +33,6 @@ public class GUIManager : MonoBehaviour {
 			btnRemoveAds.SetActive(false);
 		}
 	
-
-		// The defaults below recreate levelsUnlocked, currentLevel and screenToOpen after a wipe.
-		if (DeletePreferences) {
-			PlayerPrefs.DeleteAll();
-
-			Debug.Log("deleted");
-		}
 
 		if (!PlayerPrefs.HasKey ("levelsUnlocked")) {
 			PlayerPrefs.SetInt ("levelsUnlocked", 1);

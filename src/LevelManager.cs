@@ -22,7 +22,7 @@ public class LevelManager : MonoBehaviour {
 		
 		// Missing keys read as 0, so unsaved levels stay locked.
 		if(PlayerPrefs.GetInt("isLevelCleared"+levelNumber) == 1){
-			loader.SetActive(true);
+			StartLoaderAndDisableButtons();
 			PlayerPrefs.SetInt("currentLevel",levelNumber);
 			Application.LoadLevelAsync("Limoooo Scene");
 			
