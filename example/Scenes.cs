@@ -55,7 +55,7 @@ public static class Scenes {
 			launch.rotation = Quaternion.Euler (0, 30 * i, 0);
 			game.ParkingSlots [i] = new GameObject ("ParkingSlot" + (i + 1));
 			game.ParkingSlots [i].tag = "Park Area";
-			game.ParkingSlots [i].transform.position = new Vector3 (30 * i, 0, 30);
+			game.ParkingSlots [i].transform.position = new Vector3 (20 * i - 10, 0, 30);
 		}
 		game.CameraAngles = new GameObject[] { new GameObject ("Camera1"), new GameObject ("Camera2") };
 		game.Arrow = new GameObject ("Arrow");

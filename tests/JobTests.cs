@@ -84,12 +84,12 @@ public class JobTests {
 
 	[Fact]
 	public void LevelStartPlacesTheCarShowsTheSlotAndAnAdAfterTenSeconds () {
-		Level (2);
-		Assert.True (On ("Camera1") && On ("ParkingSlot2") && !On ("Camera2") && !On ("ParkingSlot1") && !On ("ParkingSlot3"));
-		Assert.Equal (Obj ("Launch2").transform.position, Obj ("Car").transform.position);
-		Assert.Equal (Obj ("Launch2").transform.rotation, Obj ("Car").transform.rotation);
+		Level (3);
+		Assert.True (On ("Camera1") && On ("ParkingSlot3") && !On ("Camera2") && !On ("ParkingSlot1") && !On ("ParkingSlot2"));
+		Assert.Equal (Obj ("Launch3").transform.position, Obj ("Car").transform.position);
+		Assert.Equal (Obj ("Launch3").transform.rotation, Obj ("Car").transform.rotation);
 		Assert.Equal (45f, Obj ("Arrow").transform.rotation.eulerAngles.y, 3);
-		Assert.Equal (45f, Game.timeLeft, 1);
+		Assert.Equal (60f, Game.timeLeft, 1);
 		Program.Do ("wait 10.1");
 		Assert.Equal (1, Logged ("Unity ad shown"));
 	}
