@@ -42,11 +42,11 @@ public class GUIManager : MonoBehaviour {
 			PlayerPrefs.SetString ("screenToOpen", "MainMenu");
 		}
 		if (MainMenuScreen != null && LevelSelectScreen != null) {
-			string sceenToOpen = PlayerPrefs.GetString("screenToOpen");
-			if(sceenToOpen == "MainMenu"){
+			string screenToOpen = PlayerPrefs.GetString("screenToOpen");
+			if(screenToOpen == "MainMenu"){
 				MainMenuScreen.SetActive(true);
 				LevelSelectScreen.SetActive(false);
-			}else if(sceenToOpen == "LevelSelect"){
+			}else if(screenToOpen == "LevelSelect"){
 				LevelSelectScreen.SetActive(true);
 				MainMenuScreen.SetActive(false);
 			}
