@@ -65,8 +65,7 @@ public class GameManager : MonoBehaviour {
 			
 			ParkingSlots [level - 1].SetActive (true);
 			
-			LookAtFunc arr = Arrow.GetComponent<LookAtFunc>();
-			arr.target = ParkingSlots [level - 1].transform;
+			Arrow.GetComponent<LookAtFunc>().target = ParkingSlots [level - 1].transform;
 			
 			Car.transform.position = CarLaunchPositions[level-1].position;
 			Car.transform.rotation = CarLaunchPositions[level-1].rotation;
@@ -161,9 +160,8 @@ public class GameManager : MonoBehaviour {
 
 		Debug.Log("Levels Unlocked : "+PlayerPrefs.GetInt("levelsUnlocked"));
 
-		int temp = level + 1;
 		// The key is named for the following level: clearing level 2 sets isLevelCleared3.
-		PlayerPrefs.SetInt ("isLevelCleared" + temp, 1);
+		PlayerPrefs.SetInt ("isLevelCleared" + (level + 1), 1);
 
 
 		// levelsUnlocked grows only when the highest unlocked level is cleared. Replaying an
