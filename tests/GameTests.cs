@@ -4,10 +4,10 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 using Xunit;
 
-public class JobTests {
+public class GameTests {
 	StringWriter log = new StringWriter ();
 
-	public JobTests () {
+	public GameTests () {
 		PlayerPrefs.DeleteAll ();
 		Time.timeScale = 1;
 		Advertisement.isInitialized = false;
